@@ -44,8 +44,8 @@ public class SettingsMenuChanges : MonoBehaviour
     {
         No();
         PlayerPrefs.SetFloat("musicvolume", musicvolume);
-        // Needs an audiomanager in the scene or this throws.
-        FindObjectOfType<audiomanager>().GetComponent<AudioSource>().volume = musicvolume;
+        // Needs an audiomanagers in the scene or this throws.
+        FindObjectOfType<audiomanagers>().GetComponent<AudioSource>().volume = musicvolume;
     }
     public void EffectsVolume(float effectsvolume)
     {
