@@ -110,20 +110,19 @@ public class SettingsMenuChanges : MonoBehaviour
 
             }
 
-            // The local with the default is never used; the slider reads the key with no default,
-            // which gives 0 when it was never saved.
+            // Each control takes the stored value, or its default when none was saved.
             float musicvolume = PlayerPrefs.GetFloat("musicvolume", 0.3f);
-            musicslider.value = PlayerPrefs.GetFloat("musicvolume");
+            musicslider.value = musicvolume;
 
             float effectsvolume = PlayerPrefs.GetFloat("effectsvolume", 0.5f);
-            effectsslider.value = PlayerPrefs.GetFloat("effectsvolume");
+            effectsslider.value = effectsvolume;
 
             int qualityindex = PlayerPrefs.GetInt("qualityindex", 1);
-            qualitydropdown.value = PlayerPrefs.GetInt("qualityindex");
-            QualitySettings.SetQualityLevel(PlayerPrefs.GetInt("qualityindex"));
+            qualitydropdown.value = qualityindex;
+            QualitySettings.SetQualityLevel(qualityindex);
 
             int isfullscreen = PlayerPrefs.GetInt("isfullscreen", 1);
-            fullscreentoggle.isOn = PlayerPrefs.GetInt("isfullscreen") != 0;
+            fullscreentoggle.isOn = isfullscreen != 0;
             Screen.fullScreen = fullscreentoggle.isOn;
             fullscreencheckmark.enabled = fullscreentoggle.isOn;
 
@@ -142,9 +141,7 @@ public class SettingsMenuChanges : MonoBehaviour
             resolutiondropdown.AddOptions(options);
             resolutiondropdown.value = PlayerPrefs.GetInt("resolutionvalue");
             resolutiondropdown.RefreshShownValue();
-            // Writes "resolutionsvalue", while SetResolution and the reads use "resolutionvalue";
-            // the two keys are separate.
-            PlayerPrefs.SetInt("resolutionsvalue", resolutiondropdown.value);
+            PlayerPrefs.SetInt("resolutionvalue", resolutiondropdown.value);
             PlayerPrefs.SetInt("startrun", 1);
         }
 
@@ -205,7 +202,7 @@ public class SettingsMenuChanges : MonoBehaviour
         // itself is not changed here.
         resolutiondropdown.value = 0;
         resolutiondropdown.RefreshShownValue();
-        PlayerPrefs.SetInt("resolutionsvalue", resolutiondropdown.value);
+        PlayerPrefs.SetInt("resolutionvalue", resolutiondropdown.value);
 
         // Names must match KeyCode members exactly, or Enum.Parse below throws.
         PlayerPrefs.SetString("forwardkey", "W");
@@ -239,17 +236,17 @@ public class SettingsMenuChanges : MonoBehaviour
     public void Applyfirstsettings()
     {
         float musicvolume = PlayerPrefs.GetFloat("musicvolume", 0.3f);
-        musicslider.value = PlayerPrefs.GetFloat("musicvolume");
+        musicslider.value = musicvolume;
 
         float effectsvolume = PlayerPrefs.GetFloat("effectsvolume", 0.5f);
-        effectsslider.value = PlayerPrefs.GetFloat("effectsvolume");
+        effectsslider.value = effectsvolume;
 
         int qualityindex = PlayerPrefs.GetInt("qualityindex", 1);
-        qualitydropdown.value = PlayerPrefs.GetInt("qualityindex");
-        QualitySettings.SetQualityLevel(PlayerPrefs.GetInt("qualityindex"));
+        qualitydropdown.value = qualityindex;
+        QualitySettings.SetQualityLevel(qualityindex);
 
         int isfullscreen = PlayerPrefs.GetInt("isfullscreen", 1);
-        fullscreentoggle.isOn = PlayerPrefs.GetInt("isfullscreen") != 0;
+        fullscreentoggle.isOn = isfullscreen != 0;
         Screen.fullScreen = fullscreentoggle.isOn;
         fullscreencheckmark.enabled = fullscreentoggle.isOn;
 
@@ -289,9 +286,11 @@ public class SettingsMenuChanges : MonoBehaviour
     //rebinding keys
     public void CancelAssignment()
     {
-        // StopAllCoroutines ends a pending AssignKey, but waitingforkey stays as it was.
+        // StopAllCoroutines ends a pending AssignKey; clearing waitingforkey lets the next key
+        // button start a new one.
         message.enabled = false;
         StopAllCoroutines();
+        waitingforkey = false;
     }
     /// <summary>
     /// OnGUI sees keyboard events; the first key while waiting is captured once and the flag
