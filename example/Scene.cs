@@ -11,6 +11,8 @@ public class Scene
     public static readonly string[] keys = { "forward", "back", "left", "right", "pauseresume", "ocib", "ocrlb" };
 
     public GameObject panel, popup, obstacle, trigger, player, box;
+    public GameManager gameManager;
+    public startrun launch;
     public SettingsMenuChanges menu;
     public AudioSource music;
     public audiomanagerEffects effects;
@@ -21,7 +23,7 @@ public class Scene
     public static Scene Build()
     {
         var s = new Scene();
-        new GameObject("GameManager").AddComponent<GameManager>();
+        s.gameManager = new GameObject("GameManager").AddComponent<GameManager>();
 
         var musicobject = new GameObject("audiomanagers");
         musicobject.AddComponent<audiomanagers>();
@@ -33,10 +35,10 @@ public class Scene
         s.effects = new GameObject("audiomanagerEffects").AddComponent<audiomanagerEffects>();
         s.effects.sounds = new[] { Effect("LevelComplete", 2f), Effect("ObstacleUnlocked/Locked", 1f) };
 
-        var launch = new GameObject("startrun").AddComponent<startrun>();
+        s.launch = new GameObject("startrun").AddComponent<startrun>();
         var canvas = new GameObject("Canvas");
         var visible = canvas.AddComponent<settingsmenuvisible>();
-        s.panel = launch.Startrun = visible.SettingsMenu = new GameObject("SettingsMenu", canvas);
+        s.panel = s.launch.Startrun = visible.SettingsMenu = new GameObject("SettingsMenu", canvas);
         var menu = s.menu = s.panel.AddComponent<SettingsMenuChanges>();
         s.Click("open", canvas, visible.OpenSettingsMenu);
         s.Click("close", s.panel, visible.CloseSettingsMenu);
