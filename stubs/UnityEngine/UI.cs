@@ -78,7 +78,12 @@ namespace TMPro
         public int value
         {
             get => current;
-            set { if (current != value) { current = value; RefreshShownValue(); onValueChanged.Invoke(value); } }
+            set
+            {
+                // As in Unity, the value stays within the options.
+                value = Math.Clamp(value, 0, options.Count - 1);
+                if (current != value) { current = value; RefreshShownValue(); onValueChanged.Invoke(value); }
+            }
         }
 
         public void ClearOptions()
