@@ -7,7 +7,7 @@ namespace UnityEngine
 {
     public static class Engine
     {
-        public const float step = 0.1f;
+        const float step = 0.1f;
         public static float time { get; private set; }
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<(MonoBehaviour behaviour, string method, float time)> invokes = new List<(MonoBehaviour, string, float)>();
