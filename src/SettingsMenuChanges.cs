@@ -328,9 +328,8 @@ public class SettingsMenuChanges : MonoBehaviour
 
     IEnumerator WaitForKey()
     {
-        // Polls the last event seen by OnGUI once per frame; keyevent is null until OnGUI has run
-        // once.
-        while (!keyevent.isKey)
+        // Waits, a frame at a time, until OnGUI has captured a key and cleared waitingforkey.
+        while (waitingforkey)
         {
             yield return null;
         }

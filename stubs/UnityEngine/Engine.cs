@@ -43,7 +43,8 @@ namespace UnityEngine
             GUI(new Event());
             time += step;
         }
-        public static void KeyPress(KeyCode key) => GUI(new Event { isKey = true, keyCode = key });
+        // As in Unity, the GUI pass that delivers a key event ends with a plain repaint event.
+        public static void KeyPress(KeyCode key) { GUI(new Event { isKey = true, keyCode = key }); GUI(new Event()); }
         public static void Collide(GameObject a, GameObject b)
         {
             foreach (var (self, other) in new[] { (a, b), (b, a) })
