@@ -17,7 +17,7 @@ public class audiomanagerEffects : MonoBehaviour
         {
             s.source = gameObject.AddComponent<AudioSource>();
             s.source.clip = s.clip;
-            s.source.volume = PlayerPrefs.GetFloat("effectsvolume");
+            s.source.volume = PlayerPrefs.GetFloat("effectsvolume", 0.5f);
             s.source.pitch = s.pitch;
             s.source.loop = s.loop;
         }
@@ -28,7 +28,7 @@ public class audiomanagerEffects : MonoBehaviour
         {
             // Re-read every frame so a slider change in the settings menu reaches sounds already
             // playing.
-            s.source.volume = PlayerPrefs.GetFloat("effectsvolume");
+            s.source.volume = PlayerPrefs.GetFloat("effectsvolume", 0.5f);
         }
     }
     public void Play(string name)

@@ -239,6 +239,8 @@ public class JobTests
         Assert.Contains("obstacles unlocked", log.ToString());
         Assert.All(s.unlocker.buttons, b => Assert.True(b.activeSelf));
         Assert.True(s.effects.sounds[1].source.isPlaying);
+        // No effects volume is stored yet: the sound plays at the default, not muted.
+        Assert.Equal(0.5f, s.effects.sounds[1].source.volume);
         Assert.False(s.obstacle.activeSelf);
     }
 
