@@ -128,7 +128,6 @@ public class SettingsMenuChanges : MonoBehaviour
 
             // Resolution options are rebuilt from Screen.resolutions, so a stored index refers to
             // positions in that list.
-            int resolutionindex = PlayerPrefs.GetInt("resolutionvalue");
             resolutions = Screen.resolutions;
             resolutiondropdown.ClearOptions();
             List<string> options = new List<string>();
@@ -187,7 +186,6 @@ public class SettingsMenuChanges : MonoBehaviour
         Screen.fullScreen = fullscreentoggle.isOn;
         fullscreencheckmark.enabled = fullscreentoggle.isOn;
 
-        int resolutionindex = PlayerPrefs.GetInt("resolutionvalue");
         resolutions = Screen.resolutions;
         resolutiondropdown.ClearOptions();
         List<string> options = new List<string>();
@@ -270,17 +268,6 @@ public class SettingsMenuChanges : MonoBehaviour
         resolutiondropdown.AddOptions(options);
         resolutiondropdown.value = currentresolutionindex;
         resolutiondropdown.RefreshShownValue();
-
-        // These strings are read but not applied to GameManager.GM.
-        string forward = PlayerPrefs.GetString("forwardkey", "W");
-
-        string back = PlayerPrefs.GetString("backkey", "S");
-        string left = PlayerPrefs.GetString("leftkey", "A");
-        string right = PlayerPrefs.GetString("rightkey", "D");
-        string pauseresume = PlayerPrefs.GetString("pauseresumekey", "Escape");
-        string ocib = PlayerPrefs.GetString("ocibkey", "I");
-        string ocrlb = PlayerPrefs.GetString("ocrlbkey", "R");
-
     }
 
     //rebinding keys
