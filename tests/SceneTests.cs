@@ -9,7 +9,7 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 // Each test launches the example's scene and acts as the example's commands do.
-public class JobTests
+public class SceneTests
 {
     static Scene Launch(params string[] commands)
     {
@@ -27,7 +27,7 @@ public class JobTests
     static string[] Labels(Scene s) => Scene.keys.Select(k => Label(s, k).text).ToArray();
 
     [Fact]
-    public void Job01_MenuOpensAndClosingStopsTheTestSound()
+    public void MenuOpensAndClosingStopsTheTestSound()
     {
         var s = Fresh("open", "test");
         Assert.True(s.panel.activeSelf);
@@ -37,7 +37,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job02_MusicSliderStoresAndSetsTheMusicVolume()
+    public void MusicSliderStoresAndSetsTheMusicVolume()
     {
         var s = Fresh("open", "music 0.7");
         Assert.Equal(0.7f, PlayerPrefs.GetFloat("musicvolume"));
@@ -45,7 +45,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job03_EffectsSliderReachesEverySourceNextFrame()
+    public void EffectsSliderReachesEverySourceNextFrame()
     {
         var s = Fresh("open", "effects 0.8");
         Assert.Equal(0.8f, PlayerPrefs.GetFloat("effectsvolume"));
@@ -53,7 +53,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job04_TestSoundPlaysAtTheEffectsVolume()
+    public void TestSoundPlaysAtTheEffectsVolume()
     {
         var s = Fresh("open", "effects 0.6", "test");
         Assert.True(s.effects.sounds[0].source.isPlaying);
@@ -61,7 +61,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job05_QualityIsSetAndStored()
+    public void QualityIsSetAndStored()
     {
         Fresh("open", "quality 2");
         Assert.Equal(2, QualitySettings.GetQualityLevel());
@@ -69,7 +69,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job06_FullscreenOffThenOnAgain()
+    public void FullscreenOffThenOnAgain()
     {
         var s = Fresh("open");
         foreach (var on in new[] { false, true })
@@ -83,7 +83,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job07_ResolutionIsListedSetAndStoredKeepingTheMode()
+    public void ResolutionIsListedSetAndStoredKeepingTheMode()
     {
         var s = Fresh("open", "fullscreen off", "resolution 1");
         Assert.Equal(new[] { "1280X720", "1600X900", "1920X1080" }, s.menu.resolutiondropdown.options.Select(o => o.text));
@@ -93,7 +93,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job08_FirstStartShowsBindingsAndDefaults()
+    public void FirstStartShowsBindingsAndDefaults()
     {
         var s = Fresh("open");
         Assert.Equal(new[] { "W", "S", "A", "D", "Escape", "I", "R" }, Labels(s));
@@ -104,7 +104,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job08_SetupRunsOncePerLaunch()
+    public void SetupRunsOncePerLaunch()
     {
         Fresh("open", "music 0.9");
         Engine.LoadScene();
@@ -115,7 +115,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job09_YesWritesAndShowsTheDefaultsForTheNextLaunchToo()
+    public void YesWritesAndShowsTheDefaultsForTheNextLaunchToo()
     {
         var s = Fresh("open", "music 0.9", "resolution 2", "bind forward", "key Q", "reset", "yes");
         Assert.False(s.popup.activeSelf);
@@ -126,7 +126,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job09_PopupTogglesAndAnyChangeHidesIt()
+    public void PopupTogglesAndAnyChangeHidesIt()
     {
         var s = Fresh("open", "reset");
         Assert.True(s.popup.activeSelf);
@@ -141,7 +141,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job10_ApplyLoadsStoredValuesAndTheCurrentResolution()
+    public void ApplyLoadsStoredValuesAndTheCurrentResolution()
     {
         var s = Fresh("open");
         PlayerPrefs.SetFloat("musicvolume", 0.8f);
@@ -152,7 +152,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job11_KeyButtonBindsTheNextKeyPressed()
+    public void KeyButtonBindsTheNextKeyPressed()
     {
         var s = Fresh("open", "bind forward");
         Assert.True(s.menu.message.enabled);
@@ -163,7 +163,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job11_CancelEndsTheWaitSoTheNextButtonBinds()
+    public void CancelEndsTheWaitSoTheNextButtonBinds()
     {
         var s = Fresh("open", "bind forward", "cancel");
         Assert.False(s.menu.message.enabled);
@@ -174,7 +174,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job11_OneWaitAtATimeAndUnknownNamesChangeNothing()
+    public void OneWaitAtATimeAndUnknownNamesChangeNothing()
     {
         var s = Fresh("open", "bind forward", "bind back", "key Q");
         Assert.Equal((KeyCode.Q, KeyCode.S), (GameManager.GM.forward, GameManager.GM.back));
@@ -188,7 +188,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job12_BindingsAreLoadedAtLaunch()
+    public void BindingsAreLoadedAtLaunch()
     {
         PlayerPrefs.DeleteAll();
         PlayerPrefs.SetString("forwardkey", "UpArrow");
@@ -199,7 +199,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job13_SoundIsPlayingForItsLengthOrUntilStop()
+    public void SoundIsPlayingForItsLengthOrUntilStop()
     {
         var s = Fresh("open", "test", "wait 1");
         Assert.True(s.effects.soundisplaying);
@@ -211,7 +211,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job14_SecondSingletonsDestroyThemselvesAndTheFirstStay()
+    public void SecondSingletonsDestroyThemselvesAndTheFirstStay()
     {
         var first = Fresh();
         Engine.LoadScene();
@@ -222,7 +222,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job15_EachLaunchResetsStartrunAndHidesThePanel()
+    public void EachLaunchResetsStartrunAndHidesThePanel()
     {
         PlayerPrefs.SetInt("startrun", 1);
         var s = Launch();
@@ -231,7 +231,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job16_PlayerUnlocksTheObstacles()
+    public void PlayerUnlocksTheObstacles()
     {
         var log = new StringWriter();
         Console.SetOut(log);
@@ -245,7 +245,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job16_OnlyThePlayersFirstTouchUnlocks()
+    public void OnlyThePlayersFirstTouchUnlocks()
     {
         var s = Fresh("touch box");
         Assert.True(s.obstacle.activeSelf);
